@@ -13,6 +13,8 @@ public static class Program
         Start(Array.IndexOf(args, "camera-roll") >= 0);
         string line;
         while (!Application.quit && (line = Console.ReadLine()) != null) Run(line);
+        // The end of the input closes the app, as the back key does.
+        if (!Application.quit) Application.Quit();
         return 0;
     }
 
@@ -165,6 +167,7 @@ public static class Program
         o.AddComponent<Renderer>();
         o.transform.parent = parent;
         o.transform.localPosition = new Vector3(x, y, z);
+        o.transform.localRotation = new Quaternion(0f, 0f, 0f, 1f);
         o.transform.localScale = new Vector3(sx, sy, sz);
         return o;
     }

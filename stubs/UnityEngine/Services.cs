@@ -69,7 +69,12 @@ namespace UnityEngine
             }
         }
 
-        public static void Quit() { quit = true; }
+        /// <summary>Ends the run; as in Unity, PlayerPrefs are written on the way out.</summary>
+        public static void Quit()
+        {
+            quit = true;
+            PlayerPrefs.Save();
+        }
     }
 
     public static class Debug
