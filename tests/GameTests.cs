@@ -427,6 +427,7 @@ public class GameTests
             Assert.DoesNotContain("sendIntScore", game.Output);
             Assert.Contains("todayHighScore=" + game.Get<int>("score"), File.ReadAllText(GameRun.PrefsPath));
             Assert.Contains("shareText(駅のホームでゴルフに挑戦! 今日のスコア" + game.Get<int>("score") + "pts.", game.Run("tap 120 1056"));
+            Assert.Contains("activity: simpleAlert(Please login score ranking., , )", game.Run("tap 320 1056"));
         }
     }
 
