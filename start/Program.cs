@@ -10,9 +10,15 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        Start(Array.IndexOf(args, "camera-roll") >= 0);
+        bool cameraRoll = Array.IndexOf(args, "camera-roll") >= 0;
+        Start(cameraRoll);
         string line;
-        while (!Application.quit && (line = Console.ReadLine()) != null) Run(line);
+        while (!Application.quit && (line = Console.ReadLine()) != null)
+        {
+            Run(line);
+            // There is no screen: where the camera and the Cube are after each command is shown.
+            if (cameraRoll) Debug.Log("camera " + GameObject.Find("Main Camera").transform.position + " cube " + GameObject.Find("Cube").transform.position);
+        }
         // The end of the input closes the app, as the back key does.
         if (!Application.quit) Application.Quit();
         return 0;
