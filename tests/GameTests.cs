@@ -54,6 +54,8 @@ public class GameTests
             Assert.DoesNotContain("sound: ", printed);
             game.Run("back");
         }
+        // As in a new process, the switches start on until the stored ones are read.
+        SoundControl.enabledBgm = SoundControl.enabledSe = SoundControl.enabledVoice = true;
         using (GameRun game = new GameRun(keepPrefs: true))
         {
             Assert.False(SoundControl.enabledBgm);

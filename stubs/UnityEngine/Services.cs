@@ -8,7 +8,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public enum KeyCode { Escape }
 
