@@ -373,6 +373,11 @@ public class GameTests
             Assert.NotNull(GameRun.Get<CounterData>(game.Gui, "reportHitCounter"));
             Assert.NotNull(GameRun.Get<CounterData>(game.Gui, "reportAddScoreCounter"));
             Assert.Contains("sound: voice_hai3_01", game.Output);
+            // A tap beside the next button leaves the report and its counters.
+            game.Run("tap 500 600");
+            Assert.Equal("REPORT", game.Status);
+            Assert.NotNull(GameRun.Get<GameObject>(game.Gui, "statusObject"));
+            Assert.NotNull(GameRun.Get<CounterData>(game.Gui, "reportDistanceCounter"));
             game.Run("tap 120 210", "wait 0.5");
             Assert.Equal("READY", game.Status);
             Assert.Null(GameRun.Get<GameObject>(game.Gui, "btnNext"));

@@ -579,9 +579,9 @@ public class GameGUI : GUIScript
 	/// <returns><c>true</c>, if tapped next button was ised, <c>false</c> otherwise.</returns>
 	public bool isTappedNextButton(Vector2 pos)
 	{
-		// Returns false while no next button is shown. Once the button exists, the report counters
-		// and statusObject are torn down on every call, before the tap is tested.
-		if (null == this.btnNext) return false;
+		// Returns false while no next button is shown or the tap misses it. Only a tap on the button
+		// tears down the report counters and statusObject.
+		if (null == this.btnNext || !this.isTappedGUI(this.btnNext, pos, 85)) return false;
 		CounterGUI.destroy(new CounterData[]{this.reportDistanceCounter, this.reportHitCounter, this.reportAddScoreCounter, this.messageBonusCounter});
 		this.reportDistanceCounter	= null;
 		this.reportHitCounter		= null;
@@ -591,7 +591,7 @@ public class GameGUI : GUIScript
 		GameObject.Destroy(this.statusObject);
 		this.statusObject = null;
 		
-		return this.isTappedGUI(this.btnNext, pos, 85);
+		return true;
 	}
 	
 	/// <summary>
