@@ -161,6 +161,15 @@ public class GameTests
             Assert.Equal(power * 0.6f + 0.4f, moving.magnitude, 2);
             Assert.Equal(curve * 15f, game.Get<float>("curveAngle"), 3);
         }
+        // At 30 frames a second the swing's eased frame goes from 10 straight to 12: the shot still goes.
+        using (GameRun game = new GameRun())
+        {
+            game.ToAiming();
+            Application.targetFrameRate = 30;
+            game.Shoot(0.3f, 1.4f);
+            game.Run("wait 0.5");
+            Assert.Equal("SHOT", game.Status);
+        }
     }
 
     [Fact]

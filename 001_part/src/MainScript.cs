@@ -542,8 +542,8 @@ public class MainScript : MonoBehaviour {
 		onUpdateSwing (value);
 
 		// The statusFlg checks ensure the shot fires once, even if iTween reports the same value
-		// again.
-		if (value == 11 && statusFlg == 2) {
+		// again or, at a low frame rate, steps past 11.
+		if (value >= 11 && statusFlg == 2) {
 			statusFlg = 3;
 			setupShot();
 		} else if (value == 16 && statusFlg == 3) {
@@ -576,7 +576,7 @@ public class MainScript : MonoBehaviour {
 	void onUpdateSukari(int value){
 		onUpdateSwing (value);
 
-		if (statusFlg == 0 && value == 12 ) {
+		if (statusFlg == 0 && value >= 12 ) {
 			statusFlg = 1;
 			SoundControl.Se(SoundControl.SE_SWING );
 			shotGageScript.showSukariEffect();
