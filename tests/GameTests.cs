@@ -464,17 +464,18 @@ public class GameTests
         using (GameRun game = new GameRun())
         {
             game.Run("wait 1.5", "tap 120 260", "wait 0.5");
-            foreach (GameObject hito in R.hitoModels)
-            {
-                Vector3 toCam = (R.mainCamera.transform.position - hito.transform.position).normalized;
-                Assert.True(Vector3.Dot(hito.transform.rotation * new Vector3(0f, 0f, 1f), toCam) > 0.999f, hito.name);
-            }
-            foreach (GameObject pole in R.poleModels)
-            {
-                Vector3 toCam = (R.mainCamera.transform.position - pole.transform.position).normalized;
-                Assert.True(Vector3.Dot(pole.transform.rotation * new Vector3(1f, 0f, 0f), toCam) > 0.999f, pole.name);
-            }
+            // They turn about y alone and stay upright, whatever the camera's height.
+            foreach (GameObject hito in R.hitoModels) AssertFacesCamera(hito, new Vector3(0f, 0f, 1f));
+            foreach (GameObject pole in R.poleModels) AssertFacesCamera(pole, new Vector3(1f, 0f, 0f));
         }
+    }
+
+    static void AssertFacesCamera(GameObject model, Vector3 front)
+    {
+        Vector3 toCam = R.mainCamera.transform.position - model.transform.position;
+        toCam = new Vector3(toCam.x, 0f, toCam.z).normalized;
+        Assert.True(Vector3.Dot(model.transform.rotation * front, toCam) > 0.999f, model.name);
+        Assert.True((model.transform.rotation * Vector3.up).y > 0.999f, model.name);
     }
 
     [Fact]

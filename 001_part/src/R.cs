@@ -181,10 +181,11 @@ public class R : MonoBehaviour {
     // LookAt turns the model fully toward the camera, including any tilt.
     target.transform.LookAt(mainCamera.transform.position);
     
-    // qa is a copy; changing its x and z does not alter the transform's rotation.
+    // Zeroing x and z of the copy and writing it back drops the tilt, so the model stays upright.
     Quaternion qa = target.transform.rotation;
     qa.x = 0f;
     qa.z = 0f;
+    target.transform.rotation = qa;
     
     // Pole models get a 90 degree turn about y after facing the camera.
     if (addAngle != 0f) {
