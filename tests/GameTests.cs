@@ -420,7 +420,9 @@ public class GameTests
             Assert.Equal(516f / 2048f, rank.renderer.material.mainTextureOffset.x, 4);
             Assert.Equal(1f - 660f / 2048f - 64f / 2048f, rank.renderer.material.mainTextureOffset.y, 4);
             Assert.Contains("activity: sendIntScore(YOUR_LEADER_BOARD_ID, 99999)", game.Output);
+            int live = AndroidJNI.refs.FindAll(r => r != null).Count;
             Assert.Contains("shareText(" , game.Run("tap 120 1056"));
+            Assert.Equal(live, AndroidJNI.refs.FindAll(r => r != null).Count);
             Assert.Contains("Woman,Natural enemy of the crow!", game.Output);
             Assert.Contains("activity: openUrl(https://play.google.com/store/apps/developer?id=Welrorex%20Nortatec)", game.Run("tap 520 1056"));
             game.Run("tap 120 210", "wait 3");

@@ -71,12 +71,15 @@ public class CallJava
     {
         Debug.Log("call simpleAlert(Ljava/lang/String;Ljava/lang/String;Ljava/lang/String;)V");
         jvalue[] parameters = new jvalue[3];
-        // NewStringUTF creates a local ref per call; these are not deleted here, so they stay
-        // until the JNI frame returns.
+        // NewStringUTF creates a local ref per call. The game's thread stays attached and never
+        // returns a JNI frame, so each one is deleted after the call.
         parameters[0].l = AndroidJNI.NewStringUTF(message);
         parameters[1].l = AndroidJNI.NewStringUTF(target);
         parameters[2].l = AndroidJNI.NewStringUTF(callbackFunc);
         AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_simpleAlert, parameters);
+        AndroidJNI.DeleteLocalRef(parameters[0].l);
+        AndroidJNI.DeleteLocalRef(parameters[1].l);
+        AndroidJNI.DeleteLocalRef(parameters[2].l);
     }
 
     // -----------------------------------------------------------------------------
@@ -97,6 +100,8 @@ public class CallJava
         // The spot ID goes in the int slot of jvalue, matching the "I" in the signature.
         parameters[2].i = spotID;
         AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_showAd, parameters);
+        AndroidJNI.DeleteLocalRef(parameters[0].l);
+        AndroidJNI.DeleteLocalRef(parameters[1].l);
     }
 
     // -----------------------------------------------------------------------------
@@ -112,6 +117,7 @@ public class CallJava
         jvalue[] parameters = new jvalue[1];
         parameters[0].l = AndroidJNI.NewStringUTF(message);
         AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_shareText, parameters);
+        AndroidJNI.DeleteLocalRef(parameters[0].l);
     }
 
     // -----------------------------------------------------------------------------
@@ -126,6 +132,7 @@ public class CallJava
         jvalue[] parameters = new jvalue[1];
         parameters[0].l = AndroidJNI.NewStringUTF(path);
         AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_openUrl, parameters);
+        AndroidJNI.DeleteLocalRef(parameters[0].l);
     }
 
     // -----------------------------------------------------------------------------
@@ -186,6 +193,7 @@ public class CallJava
         // Score is sent as a 32-bit int, matching the "I" in the signature.
         parameters[1].i = score;
         AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_sendIntScore, parameters);
+        AndroidJNI.DeleteLocalRef(parameters[0].l);
     }
 
     // -----------------------------------------------------------------------------
@@ -205,6 +213,7 @@ public class CallJava
         // whatever the Java side accepts.
         parameters[1].f = per;
         AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_sendAchievement, parameters);
+        AndroidJNI.DeleteLocalRef(parameters[0].l);
     }
 
 };

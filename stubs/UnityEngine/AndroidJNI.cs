@@ -69,6 +69,8 @@ namespace UnityEngine
 
         public static IntPtr NewStringUTF(string bytes) { return Ref(bytes); }
 
+        public static void DeleteLocalRef(IntPtr obj) { refs[(int)obj] = null; }
+
         public static void CallVoidMethod(IntPtr obj, IntPtr methodID, jvalue[] args) { Call(obj, methodID, args); }
 
         public static bool CallBooleanMethod(IntPtr obj, IntPtr methodID, jvalue[] args) { return (bool)Call(obj, methodID, args); }
