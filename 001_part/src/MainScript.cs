@@ -1380,8 +1380,8 @@ public class MainScript : MonoBehaviour {
 
 		} else {
 			
-			// Random.value can return 1.0, which would give an index equal to hitMsgStockCount.
-			int hmsg = (int)(Random.value * hitMsgStockCount);
+			// Random.value can return 1.0, so the index is wrapped to stay below hitMsgStockCount.
+			int hmsg = (int)(Random.value * hitMsgStockCount) % hitMsgStockCount;
 			hmsg = hitMsgFlgs[hmsg];
 
 			// hmsg is a multiIndex, so dividing by 3 gives back the passer-by index into jobs.

@@ -172,8 +172,9 @@ public class SoundControl : MonoBehaviour {
 
   // ボタンプレス
   public static void ButtonPress() {
-    // Random.value is in 0..1, so the offset is 0..5 and picks one of SE_SAX01..SE_SAX06.
-    int exciteNo = (int)(UnityEngine.Random.value * 6);
+    // Random.value is in 0..1 with 1 included, so the offset is wrapped to 0..5 and picks one of
+    // SE_SAX01..SE_SAX06.
+    int exciteNo = (int)(UnityEngine.Random.value * 6) % 6;
     Se(SE_SAX01 + exciteNo);
   }
 }

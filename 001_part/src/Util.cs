@@ -177,8 +177,8 @@ public class Util : MonoBehaviour {
     float c1 = c.y * b.x - c.x * b.y;
     float c2 = a.x * b.y - b.x * a.y;
 
-    // Parallel segments, or a crossing on a shared line, count as no crossing.
-    if (c1 == 0f || c2 == 0f) {
+    // Parallel segments, collinear ones included, count as no crossing.
+    if (c2 == 0f) {
       return new float[0];
     }
 
