@@ -357,15 +357,13 @@ public class MainScript : MonoBehaviour {
 		Vector2 ballPos, hitPos;
 		float distance;
 
-		Vector3 ballPos2 = R.ball.transform.position;
-		ballPos = new Vector2 (ballPos2.x, R.ball.transform.position.z);
+		ballPos = new Vector2 (R.ball.transform.position.x, R.ball.transform.position.z);
 		// Passers-by closer than 0.24 to the ball are hidden so they don't overlap the tee. Hidden
 		// ones are also skipped by the hit checks in updateShot.
 		for (int i = 0; i < 23; i++) {
 			hitoHitEnableds [i] = true;
 
-			Vector3 hitoPos2 = R.hitoModels [i].transform.position;
-			hitPos = new Vector2 (hitoPos2.x, R.hitoModels [i].transform.position.z);
+			hitPos = new Vector2 (R.hitoModels [i].transform.position.x, R.hitoModels [i].transform.position.z);
 			distance = Vector2.Distance (hitPos, ballPos);
 			R.hitoModels [i].renderer.enabled = (distance >= 0.24f);
 		}
@@ -533,7 +531,7 @@ public class MainScript : MonoBehaviour {
 				gameGUI.tapActionShotBtn();
 				shotGageScript.buttonAction();
 				SoundControl.Se(SoundControl.SE_SWING );
-				iTween.ValueTo(R.root,iTween.Hash( "from", 6, "to", 16, "time", 0.400000000000,"onupdate", "onUpdateSwingB", "easetype", iTween.EaseType.easeInQuad ) );
+				iTween.ValueTo(R.root,iTween.Hash( "from", 6, "to", 16, "time", 0.4f,"onupdate", "onUpdateSwingB", "easetype", iTween.EaseType.easeInQuad ) );
 			}
 		} 
 	}
@@ -569,7 +567,7 @@ public class MainScript : MonoBehaviour {
 	public void setSukari(){
 		status = Status.SUKARI;
 		statusFlg = 0;
-		iTween.ValueTo(R.root,iTween.Hash( "from", 6, "to", 16, "time", 0.400000000000,"onupdate", "onUpdateSukari", "easetype", iTween.EaseType.easeInQuad ) );
+		iTween.ValueTo(R.root,iTween.Hash( "from", 6, "to", 16, "time", 0.4f,"onupdate", "onUpdateSukari", "easetype", iTween.EaseType.easeInQuad ) );
 		iTween.MoveTo(gameObject,iTween.Hash("time", 1.4f, "oncomplete", "onCompleteSukari", "oncompletetarget", gameObject));
 	}
 
@@ -612,7 +610,7 @@ public class MainScript : MonoBehaviour {
 		
 		ballMoving = Util.addRotateY (ballMoving, curveAngle);
 
-		firstBallSpeed = Vector3.Distance (ballMoving, new Vector3 (0f, 0f, 0f));
+		firstBallSpeed = Vector3.Distance (ballMoving, Vector3.zero);
 		
 		shotTime = 0.7f;
 
@@ -659,7 +657,7 @@ public class MainScript : MonoBehaviour {
 		}
 		
 		//Distance Score
-		float moving = Vector3.Distance( ballMoving, new Vector3( 0, 0, 0 ) );
+		float moving = Vector3.Distance( ballMoving, Vector3.zero );
 		// Distance travelled is accumulated as a fraction and converted into whole points, 1 point
 		// per 0.01 units. The remainder carries over, so slow frames do not lose distance. For
 		// example, 0.035 units of travel gives 3 points and leaves 0.005 carried.
@@ -726,8 +724,7 @@ public class MainScript : MonoBehaviour {
 		Vector2 distPos, hitPos;
 		float distance;
 		
-		Vector3 ballPos2 = R.ball.transform.position;
-		distPos = new Vector2 (ballPos2.x, R.ball.transform.position.z);
+		distPos = new Vector2 (R.ball.transform.position.x, R.ball.transform.position.z);
 		// 23 is hard-coded. It must not exceed R.hitoModels.Length, which sizes hitoHitEnableds,
 		// or these loops throw.
 		for (int i = 0; i < 23; i++) {
@@ -739,16 +736,14 @@ public class MainScript : MonoBehaviour {
 				continue;
 			}
 
-			Vector3 hitoPos2 = R.hitoModels [i].transform.position;
-			hitPos = new Vector2 (hitoPos2.x, R.hitoModels [i].transform.position.z);
+			hitPos = new Vector2 (R.hitoModels [i].transform.position.x, R.hitoModels [i].transform.position.z);
 			distance = Vector2.Distance (hitPos, distPos);
 			// Hit checks test the horizontal distance first, then a vertical band from the
 			// figure's base to 0.45 above it.
 			if (distance < 0.16f) {
-				Vector3 ballPos3 = R.ball.transform.position;
-				float ballY = ballPos3.y;
-				Vector3 hitoPos3 = R.hitoModels [i].transform.position;
-				if (ballY >= hitoPos3.y && ballY <= hitoPos3.y + 0.45f) {
+				float ballY = R.ball.transform.position.y;
+				float hitoY = R.hitoModels [i].transform.position.y;
+				if (ballY >= hitoY && ballY <= hitoY + 0.45f) {
 					setupHit( i );
 					return;
 				}
@@ -758,15 +753,13 @@ public class MainScript : MonoBehaviour {
 		//Hata CupIn Check
 		Vector2 diagVec;
 		float diagDistance;
-		Vector3 hataPos = R.hata.transform.position;
-		diagVec = new Vector2 (hataPos.x, R.hata.transform.position.z);
+		diagVec = new Vector2 (R.hata.transform.position.x, R.hata.transform.position.z);
 		diagDistance = Vector2.Distance (diagVec, distPos);
 		// The cup is hit only within 0.112 horizontally and within 0.5 above the flag base.
 		if (diagDistance < 0.112f) {
-			Vector3 ballPos3 = R.ball.transform.position;
-			float ballY = ballPos3.y;
-			Vector3 hataPos3 = R.hata.transform.position;
-			if (ballY >= hataPos3.y && ballY <= hataPos3.y + 0.5f) {
+			float ballY = R.ball.transform.position.y;
+			float hataY = R.hata.transform.position.y;
+			if (ballY >= hataY && ballY <= hataY + 0.5f) {
 				setupCupIn ();
 				return;
 			}
@@ -791,7 +784,7 @@ public class MainScript : MonoBehaviour {
 		} else if( shotCamMode == ShotCamMode.FRONT_DYNAMIC || shotCamMode == ShotCamMode.HIT_TRAIN ) {
 			R.mainCamera.transform.LookAt( ballPos );
 			if( shotTime <= 0 ) {
-				float angle = Mathf.Atan2( ballMoving.z, ballMoving.x ) / 3.14159265f * 180f;	//ball Angle
+				float angle = Mathf.Atan2( ballMoving.z, ballMoving.x ) / Mathf.PI * 180f;	//ball Angle
 				
 				int rnd = (int)( Random.value * 3 );
 				if( rnd == 0 ) {
@@ -857,7 +850,7 @@ public class MainScript : MonoBehaviour {
 			SoundControl.Voice (SoundControl.VOICE_HITO_0 + index);
 		}
 		
-		float velocitySub = Vector3.Distance (ballMoving, new Vector3 (0f, 0f, 0f));
+		float velocitySub = Vector3.Distance (ballMoving, Vector3.zero);
 		// This restores the ball toward its launch speed after it slows down, capped at 1.4x. For
 		// example, a launch speed of 0.8 now at 0.4 gives 2.0, which is capped to 1.4. If
 		// velocitySub were zero the division would yield infinity, which the cap also clamps.
@@ -1017,7 +1010,7 @@ public class MainScript : MonoBehaviour {
 		
 		Vector3 ballPos = R.ball.transform.position;
 		Vector2 cupInDiagPos = new Vector2 (ballPos.x - R.hata.transform.position.x, 
-		                                    R.ball.transform.position.z- R.hata.transform.position.z );
+		                                    ballPos.z - R.hata.transform.position.z );
 		cupInDiagPos = cupInDiagPos.normalized * 0.04f;
 		
 		R.ball.transform.position = new Vector3 (R.hata.transform.position.x + cupInDiagPos.x,
@@ -1099,10 +1092,8 @@ public class MainScript : MonoBehaviour {
 
 	void onCompleteOBWait(){
 
-		Vector3 player = R.player.transform.position;
-		Vector2 pPos = new Vector2 (player.x, R.player.transform.position.z);
-		Vector3 ball = R.ball.transform.position;
-		Vector2 ballP = new Vector2 (ball.x, R.ball.transform.position.z);
+		Vector2 pPos = new Vector2 (R.player.transform.position.x, R.player.transform.position.z);
+		Vector2 ballP = new Vector2 (R.ball.transform.position.x, R.ball.transform.position.z);
 		Vector2 shotStart = new Vector2( shotStartPos.x, shotStartPos.z );
 
 		int i = -1;
@@ -1317,8 +1308,7 @@ public class MainScript : MonoBehaviour {
 		Vector3 ballPos = R.ball.transform.position;
 		
 		Vector2 ballPos2D = new Vector2 (ballPos.x, ballPos.z);
-		bool retInner = Util.isInner( R.groundVecs, ballPos2D );
-		return retInner;
+		return Util.isInner( R.groundVecs, ballPos2D );
 	}
 
 	private string _createTweetText(){
