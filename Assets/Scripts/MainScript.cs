@@ -380,9 +380,8 @@ public class MainScript : MonoBehaviour {
 
 	void updateReadyCam(float cameraY, float angleX, float angleY, bool updatePlayerPos){
 		
-		GameObject player = R.ball;
-		Vector3 playerPos = player.transform.position;
-		Vector3 backVec = R.hata.transform.position - playerPos;
+		Vector3 ballPos = R.ball.transform.position;
+		Vector3 backVec = R.hata.transform.position - ballPos;
 		float angle = Mathf.Atan2 (backVec.z, backVec.x);
 		
 		float setAngleY = angle * 180 / Mathf.PI + angleX;
@@ -394,14 +393,14 @@ public class MainScript : MonoBehaviour {
 		
 		Vector3 camDistanceVec = new Vector3 (cosA * 1.4f - sinA * 0f, 0f, sinA * 1.4f + cosA * 0f);
 		
-		R.mainCamera.transform.position = new Vector3 (playerPos.x, cameraY, playerPos.z) - camDistanceVec;
+		R.mainCamera.transform.position = new Vector3 (ballPos.x, cameraY, ballPos.z) - camDistanceVec;
 		R.mainCamera.transform.rotation = Quaternion.Euler (new Vector3 (angleY, -setAngleY + 90f, 0f));
 
 		if (updatePlayerPos) {
 
 			Vector3 playerPosDistVec = new Vector3 (cosA * 0f - sinA * 0.2f, 0f, sinA * 0f + cosA * 0.2f);
 			
-			R.player.transform.position = playerPos + playerPosDistVec;
+			R.player.transform.position = ballPos + playerPosDistVec;
 
 			R.guideEffect.transform.rotation = Quaternion.Euler( new Vector3( -45 + camRotationY * 6f, -setAngleY + 90f, 0f ) );
 
@@ -451,15 +450,15 @@ public class MainScript : MonoBehaviour {
 
 			Vector3 inputPos = IsTouch.getPosition ();
 
-			Vector3 plused = inputPos - touchPos;
-			plused.x = plused.x / Screen.width;
-			plused.y = plused.y / Screen.height;
+			Vector3 moveVector = inputPos - touchPos;
+			moveVector.x = moveVector.x / Screen.width;
+			moveVector.y = moveVector.y / Screen.height;
 
 			touchPos = inputPos;
 			
-			camRotationX += plused.x * -1f * 50f;
+			camRotationX += moveVector.x * -1f * 50f;
 			
-			camRotationY += plused.y * 1f * 20;
+			camRotationY += moveVector.y * 1f * 20;
 
 			if (camRotationY < CAM_ROTATION_Y_MIN) {
 				camRotationY = CAM_ROTATION_Y_MIN;
@@ -490,10 +489,10 @@ public class MainScript : MonoBehaviour {
 			Vector3 ray = R.ball.transform.position - R.mainCamera.transform.position;
 			float rayDistance = Vector3.Distance (ray, Vector3.zero);
 			ray = ray.normalized;
-			RaycastHit ch;
-			bool isHit = Physics.Raycast (R.mainCamera.transform.position, ray, out ch, rayDistance );
+			RaycastHit hit;
+			bool isHit = Physics.Raycast (R.mainCamera.transform.position, ray, out hit, rayDistance );
 			if (isHit) {
-				GameObject o = ch.collider.gameObject;
+				GameObject o = hit.collider.gameObject;
 				if (o.name != "ekiBase" && o.name != "trainBody") {
 					o.renderer.enabled = false;
 					objHiding = true;
@@ -596,13 +595,13 @@ public class MainScript : MonoBehaviour {
 		// nice shot. Tilting the camera up (a higher camRotationY) lowers the launch lift.
 		float power = shotGageScript.getPower () * 0.6f + 0.4f;
 		float curve = shotGageScript.getCurve ();
-		float topSmile = 0.8f + camRotationY * (-0.05f);
+		float launchLift = 0.8f + camRotationY * (-0.05f);
 
 		if (power > 0.8f) {
 			niceShotFlg = true;
 		}
 
-		ballMoving = new Vector3 (ballPos.x - camPos.x, topSmile, ballPos.z - camPos.z);
+		ballMoving = new Vector3 (ballPos.x - camPos.x, launchLift, ballPos.z - camPos.z);
 		ballMoving = ballMoving.normalized;
 		ballMoving = ballMoving * power;
 		
@@ -886,7 +885,7 @@ public class MainScript : MonoBehaviour {
 		hitCount++;
 
 		// 69 values, three per passer-by for the 23 entries of R.hitoModels that are scanned.
-		// hitMsgFlgs is sized 69 to match, and hiroes is indexed by the same multiIndex.
+		// hitMsgFlgs is sized 69 to match, and hitMessages is indexed by the same multiIndex.
 		int[] hitScores = {
 			5000, 8000, 11000,
 
@@ -1026,22 +1025,22 @@ public class MainScript : MonoBehaviour {
 		iTween.MoveTo (R.ball, iTween.Hash ("y", ballOnEkiBase + 1f, "time", 0.6f, "oncomplete", "onCompleteCupInJump", "oncompletetarget", gameObject, "easetype", iTween.EaseType.easeOutSine));
 
 		// restBall has not yet been decremented for this shot; setupReport does that later.
-		bool isHall = restBall == REST_BALL;
+		bool isHoleInOne = restBall == REST_BALL;
 		// A cup-in on the first shot (all balls still in hand) pays 30000. Otherwise it pays 10000
 		// plus 5000 per remaining ball beyond the current one: 15000 with 2 left, 10000 with 1
 		// left.
-		int holeScore = ( !isHall ) ? 10000 + ( restBall - 1 ) * 5000 : 30000 ;
+		int holeScore = ( !isHoleInOne ) ? 10000 + ( restBall - 1 ) * 5000 : 30000 ;
 		
-		gameGUI.showCupIn (isHall, holeScore);
+		gameGUI.showCupIn (isHoleInOne, holeScore);
 		gameGUI.setDistanceStatus (0);
 		
-		SoundControl.Voice ((isHall) ? SoundControl.LADY_HOLE_IN_ONE : SoundControl.LADY_CUPIN);
+		SoundControl.Voice ((isHoleInOne) ? SoundControl.LADY_HOLE_IN_ONE : SoundControl.LADY_CUPIN);
 
 		bonusScore += holeScore;
 		score += holeScore;
 		gameGUI.setScoreStatus(score);
 
-		if (isHall) {
+		if (isHoleInOne) {
 			Native.sendAchievement(ACHIEVEMENT_HOLE_IN_ONE, 100);
 		} else {
 			Native.sendAchievement(ACHIEVEMENT_CUP_IN, 100);
@@ -1312,11 +1311,11 @@ public class MainScript : MonoBehaviour {
 	}
 
 	private string _createTweetText(){
-		string[] hiroes;
+		string[] hitMessages;
 		string[] jobs;
 
 		if (Util.isLangJp ()) {
-			hiroes = new string[] {"カラスの天敵", "生き別れた家族捜索中", "大工の親方と再婚したい", "買った土地から不発弾", "傾いた家を眺める日々", "兄は出家", "近所で話題のピンク女",
+			hitMessages = new string[] {"カラスの天敵", "生き別れた家族捜索中", "大工の親方と再婚したい", "買った土地から不発弾", "傾いた家を眺める日々", "兄は出家", "近所で話題のピンク女",
 				"ペットは非常食", "本名は勇太郎", "消費カロリー4000kcal", "日給8000円", "柱１本建て忘れた", "半人前姉妹", "勤務先の銀行に強盗事件",
 				"実はクローン人間", "トリカブト", "戦時中、不発弾で命拾い", "はて・・何点じゃったかのう？",
 				"プリン屋でアルバイト", "ヤンキーのプロポーズに困惑", "女装した兄を目撃、絶縁中", "タバコが苦手", "ハイジで号泣",
@@ -1334,7 +1333,7 @@ public class MainScript : MonoBehaviour {
 				"覆面男", "ピザ屋", "包帯男", "画家", "歌舞伎", "虚無僧", "DJ", "探検家", "魚屋", "作業員",
 				"きぐるみ男", "科学者", "手品師", "ピエロ", "キオスクのおばちゃん"};
 		} else {
-			hiroes = new string[] {"Natural enemy of the crow", "looking for a family that broke up alive",
+			hitMessages = new string[] {"Natural enemy of the crow", "looking for a family that broke up alive",
 				"She want remarry with carpenter", "Unexploded ordnance from his land", "His house is tilted",
 				"His brother is priest", "Pink woman of the topic in the neighborhood", "Pet is emergency food",
 				"Real name is Yutaro", "He forgot denominated one pillar", "Calories 4000kcal", "Daily pay 8000 yen", "Always together", "The bank robber in her workplace",
@@ -1375,9 +1374,9 @@ public class MainScript : MonoBehaviour {
 			hmsg = hitMsgFlgs[hmsg];
 
 			// hmsg is a multiIndex, so dividing by 3 gives back the passer-by index into jobs.
-			// hiroes uses the multiIndex itself.
+			// hitMessages uses the multiIndex itself.
 			int job = hmsg / 3;
-			tweetText += jobs[job] + tweetComma + hiroes[hmsg] + "!";
+			tweetText += jobs[job] + tweetComma + hitMessages[hmsg] + "!";
 		}
 
 		if (Util.isLangJp ()) {
