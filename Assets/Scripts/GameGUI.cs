@@ -6,8 +6,7 @@ using UnityEngine;
 public class GameGUI : GUIScript
 {
 	/// <summary>
-	/// Scale for the small title icons and sound switches, and for the hit score board; it is also
-	/// used as one button delay.
+	/// Scale for the small title icons and sound switches, and for the hit score board.
 	/// </summary>
 	private const float OB_KARAOKE_SCALE = 0.7f;
 	private const float REPORT_BTN_Y_0 = 510;
@@ -82,15 +81,15 @@ public class GameGUI : GUIScript
 		// The unit mark's texture rect depends on the language: the Japanese mark is 46 x 48
 		// texels and the other one is 46 x 9.
 		Rect unitRect = Util.isLangJp() ? new Rect(100,  9, 46, 48) : new Rect(100, 0, 46, 9);
-		GameObject resolvedYardMark = this.setPlane(new Vector3(160, 1096, 0), unitRect, this.texBase, true);
+		GameObject yardMark = this.setPlane(new Vector3(160, 1096, 0), unitRect, this.texBase, true);
 		this.yardCounter	= this._createCounterWhiteWithUnit(320, new Vector3( 40,1046, 0), 4, new Vector3(60, 0, 0), new Vector2(84,48), new Rect(164,  9, 84,48));
 		CounterGUI.getTransform(this.yardCounter).parent = this.gameTopStatus.transform;
 
-		GameObject score2Mark = this.setPlane(new Vector3(380, 1096, 0), new Rect(262,  9,146,48), this.texBase, true);
+		GameObject scoreMark = this.setPlane(new Vector3(380, 1096, 0), new Rect(262,  9,146,48), this.texBase, true);
 		this.scoreCounter	= this._createCounterWhite(123456, new Vector3(470,1096, 0), 7);
 		CounterGUI.getTransform(this.scoreCounter).parent = this.gameTopStatus.transform;
 		
-		this._addChildren(this.gameTopStatus, new GameObject[]{restMark, resolvedYardMark, score2Mark});
+		this._addChildren(this.gameTopStatus, new GameObject[]{restMark, yardMark, scoreMark});
 	}
 
 	/// <summary>
@@ -389,13 +388,13 @@ public class GameGUI : GUIScript
 		this.statusObject = new GameObject();
 		this.statusObject.layer = 5;
 		
-		GameObject messageBoad = this.setPlane(new Vector3(320, 568, 0), new Rect(1036,520,828,678), this.texBase, true);
-		Vector3 scale = messageBoad.transform.localScale;
+		GameObject messageBoard = this.setPlane(new Vector3(320, 568, 0), new Rect(1036,520,828,678), this.texBase, true);
+		Vector3 scale = messageBoard.transform.localScale;
 		// The board is stretched so its 828 x 678 texel rect spans the screen resolution, whatever
 		// the device size.
 		scale.x *= Screen.currentResolution.width / 828.0f;
 		scale.y *= Screen.currentResolution.height / 678.0f;
-		messageBoad.transform.localScale = scale;
+		messageBoard.transform.localScale = scale;
 		
 		Vector3 scoreBoardPos			= new Vector3(-160, 200, 0);
 		Rect scoreBoardRect				= (hitCount <= 1) ? new Rect(1024,1420, 846, 100) :  new Rect(1024,1313, 846, 100);
@@ -430,7 +429,7 @@ public class GameGUI : GUIScript
 		float messagePosX = this.getPlanePos(new Vector3(320, 0, 0)).x;
 		iTween.MoveTo(scoreBoard, iTween.Hash("x", messagePosX, "time", 0.3f, "easetype", iTween.EaseType.easeOutSine));
 		
-		this._addChildren(this.statusObject, new GameObject[]{messageBoad, scoreBoard, hitoName, message});
+		this._addChildren(this.statusObject, new GameObject[]{messageBoard, scoreBoard, hitoName, message});
 	}
 	
 	/// <summary>
@@ -457,11 +456,11 @@ public class GameGUI : GUIScript
 		this.statusObject.layer = 5;
 		
 		Rect bg					= (!isHoleInOne) ? new Rect( 512, 8, 312, 76) : new Rect( 512, 172, 512, 76);
-		GameObject messageBoad	= this.setPlane(new Vector3(320,780,0), bg, this.texBase, true);
+		GameObject messageBoard	= this.setPlane(new Vector3(320,780,0), bg, this.texBase, true);
 		this.messageBonusCounter = this._createCounterWhiteWithUnit(bonusScore, new Vector3(260, 740, 0), 6, new Vector3(48, 0, 0), new Vector2(64.4f,46.2f), new Rect( 213, 62,92,66));
-		this._moveBtn(messageBoad, 0, new Vector2(320,800), 0, string.Empty);
+		this._moveBtn(messageBoard, 0, new Vector2(320,800), 0, string.Empty);
 		
-		this._addChildren(this.statusObject, new GameObject[]{messageBoad});
+		this._addChildren(this.statusObject, new GameObject[]{messageBoard});
 		// The bonus counter is parented to statusObject and not to the board, so it stays still
 		// while the board slides.
 		CounterGUI.getTransform(this.messageBonusCounter).parent = this.statusObject.transform;
@@ -476,11 +475,11 @@ public class GameGUI : GUIScript
 		this.statusObject = new GameObject();
 		this.statusObject.layer = 5;
 		
-		GameObject messageBoad	= this.setPlane(new Vector3(320,780,0), new Rect( 846, 8, 178, 76), this.texBase, true);
+		GameObject messageBoard	= this.setPlane(new Vector3(320,780,0), new Rect( 846, 8, 178, 76), this.texBase, true);
 		this.messageBonusCounter = this._createCounterWhiteWithUnit(bonusScore, new Vector3(260, 740, 0), 6, new Vector3(48, 0, 0), new Vector2(64.4f,46.2f), new Rect( 213, 62,92,66));
-		this._moveBtn(messageBoad, 0, new Vector2(320,800), 0, string.Empty);
+		this._moveBtn(messageBoard, 0, new Vector2(320,800), 0, string.Empty);
 		
-		this._addChildren(this.statusObject, new GameObject[]{messageBoad});
+		this._addChildren(this.statusObject, new GameObject[]{messageBoard});
 		CounterGUI.getTransform(this.messageBonusCounter).parent = this.statusObject.transform;
 	}
 
@@ -493,8 +492,7 @@ public class GameGUI : GUIScript
 		this._hitCount		= hitCount;
 		this._bonusScore	= bonusScore;
 		
-		bool isPar0			= showResultFlg;
-		Rect showType		= (!isPar0) ? new Rect( 682,1536, 170,170) : new Rect( 512,1706, 170,170);
+		Rect showType		= (!showResultFlg) ? new Rect( 682,1536, 170,170) : new Rect( 512,1706, 170,170);
 		this.btnNext		= this.setPlane(new Vector3(-120,-120, 0), 180, showType, this.texBase, true);
 		this._moveBtn(this.btnNext, 0, new Vector2(120,210), -10, string.Empty);
 		
@@ -515,11 +513,11 @@ public class GameGUI : GUIScript
 		// The nice-shot banner uses the same spot and the same messageBonusCounter field as
 		// showCupIn and showOB, so it is shown only when there is a bonus to report.
 		if (niceShotBonus > 0) {
-			GameObject messageBoad				= this.setPlane(new Vector3(320,780,0), new Rect( 596, 90, 428, 76), this.texBase, true);
+			GameObject messageBoard				= this.setPlane(new Vector3(320,780,0), new Rect( 596, 90, 428, 76), this.texBase, true);
 			this.messageBonusCounter			= this._createCounterWhiteWithUnit(niceShotBonus, new Vector3(260, 740, 0), 6, new Vector3(48, 0, 0), new Vector2(64.4f,46.2f), new Rect( 213, 62,92,66));
-			this._moveBtn(messageBoad, 0, new Vector2(320,800), 0, string.Empty);
+			this._moveBtn(messageBoard, 0, new Vector2(320,800), 0, string.Empty);
 			
-			this._addChildren(this.statusObject, new GameObject[]{messageBoad});
+			this._addChildren(this.statusObject, new GameObject[]{messageBoard});
 			CounterGUI.getTransform(this.messageBonusCounter).parent = this.statusObject.transform;
 		}
 		
@@ -634,9 +632,7 @@ public class GameGUI : GUIScript
 		this.btnMoreApps	= this.setPlane(new Vector3( 760,1256, 0), -180, new Rect( 512,1876, 170,170), this.texBase, true);
 
 		this._moveBtn(this.btnRetry, 		0.6f, new Vector2(120,210),  -10, string.Empty);
-		// This delay reuses OB_KARAOKE_SCALE (0.7), so changing that scale also changes when the
-		// tweet button moves in.
-		this._moveBtn(this.btnTweet,		OB_KARAOKE_SCALE, new Vector2(120,1056), -10, string.Empty);
+		this._moveBtn(this.btnTweet,		0.7f, new Vector2(120,1056), -10, string.Empty);
 		this._moveBtn(this.btnRanking,		0.8f, new Vector2(320,1056), -10, string.Empty);
 		this._moveBtn(this.btnMoreApps,		0.9f, new Vector2(520,1056), -10, string.Empty);
 		
@@ -828,10 +824,9 @@ public class GameGUI : GUIScript
 	/// <summary>
 	/// Ons the update sing song.
 	/// </summary>
-	/// <param name="value">Value.</param>
-	private void onUpdateSingSong(float value)
+	/// <param name="per">Per.</param>
+	private void onUpdateSingSong(float per)
 	{
-		float per = value;
 		// The blue bar shows the leftmost fraction per of the 752-texel strip. At per = 0.5 the
 		// texture scale x is 376 / 2048.
 		this.songBlue.renderer.material.mainTextureScale = new Vector2(752 * per / 2048, 88 / 2048.0f);
