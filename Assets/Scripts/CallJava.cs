@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CallJava
 {
-    private static IntPtr UnityPlayerActivityClass;
+    private static IntPtr activityInstance;
     private static IntPtr ptr_simpleAlert;
     private static IntPtr ptr_showAd;
     private static IntPtr ptr_shareText;
@@ -32,7 +32,7 @@ public class CallJava
 
         // A global ref is taken because the local ref from GetStaticObjectField is only valid in
         // the current JNI frame; the cached instance must outlive this call.
-        UnityPlayerActivityClass = AndroidJNI.NewGlobalRef(instance);
+        activityInstance = AndroidJNI.NewGlobalRef(instance);
         // Each signature string must match the Java method exactly, or GetMethodID fails and the
         // later call through that ID does not reach the method.
         ptr_simpleAlert = AndroidJNI.GetMethodID(plugin, "simpleAlert", "(Ljava/lang/String;Ljava/lang/String;Ljava/lang/String;)V");
@@ -76,7 +76,7 @@ public class CallJava
         parameters[0].l = AndroidJNI.NewStringUTF(message);
         parameters[1].l = AndroidJNI.NewStringUTF(target);
         parameters[2].l = AndroidJNI.NewStringUTF(callbackFunc);
-        AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_simpleAlert, parameters);
+        AndroidJNI.CallVoidMethod(activityInstance, ptr_simpleAlert, parameters);
         AndroidJNI.DeleteLocalRef(parameters[0].l);
         AndroidJNI.DeleteLocalRef(parameters[1].l);
         AndroidJNI.DeleteLocalRef(parameters[2].l);
@@ -99,7 +99,7 @@ public class CallJava
         parameters[1].l = AndroidJNI.NewStringUTF(apiKey);
         // The spot ID goes in the int slot of jvalue, matching the "I" in the signature.
         parameters[2].i = spotID;
-        AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_showAd, parameters);
+        AndroidJNI.CallVoidMethod(activityInstance, ptr_showAd, parameters);
         AndroidJNI.DeleteLocalRef(parameters[0].l);
         AndroidJNI.DeleteLocalRef(parameters[1].l);
     }
@@ -116,7 +116,7 @@ public class CallJava
         Debug.Log("call shareText(Ljava/lang/String;)V");
         jvalue[] parameters = new jvalue[1];
         parameters[0].l = AndroidJNI.NewStringUTF(message);
-        AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_shareText, parameters);
+        AndroidJNI.CallVoidMethod(activityInstance, ptr_shareText, parameters);
         AndroidJNI.DeleteLocalRef(parameters[0].l);
     }
 
@@ -131,7 +131,7 @@ public class CallJava
         Debug.Log("call openUrl(Ljava/lang/String;)V");
         jvalue[] parameters = new jvalue[1];
         parameters[0].l = AndroidJNI.NewStringUTF(path);
-        AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_openUrl, parameters);
+        AndroidJNI.CallVoidMethod(activityInstance, ptr_openUrl, parameters);
         AndroidJNI.DeleteLocalRef(parameters[0].l);
     }
 
@@ -147,7 +147,7 @@ public class CallJava
         // A zero-length array is still passed because CallVoidMethod takes an argument array even
         // for no-argument methods.
         jvalue[] parameters = new jvalue[0];
-        AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_showRanking, parameters);
+        AndroidJNI.CallVoidMethod(activityInstance, ptr_showRanking, parameters);
     }
 
     // -----------------------------------------------------------------------------
@@ -160,7 +160,7 @@ public class CallJava
     {
         Debug.Log("call gameCenterLogin()V");
         jvalue[] parameters = new jvalue[0];
-        AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_gameCenterLogin, parameters);
+        AndroidJNI.CallVoidMethod(activityInstance, ptr_gameCenterLogin, parameters);
     }
 
     // -----------------------------------------------------------------------------
@@ -174,7 +174,7 @@ public class CallJava
         Debug.Log("isGameCenterLogin()Z");
         jvalue[] parameters = new jvalue[0];
         // Returns the Java boolean directly; valid only after setup has cached the ID.
-        return AndroidJNI.CallBooleanMethod(UnityPlayerActivityClass, ptr_isGameCenterLogin, parameters);
+        return AndroidJNI.CallBooleanMethod(activityInstance, ptr_isGameCenterLogin, parameters);
     }
 
     // -----------------------------------------------------------------------------
@@ -192,7 +192,7 @@ public class CallJava
         parameters[0].l = AndroidJNI.NewStringUTF(leaderBoardID);
         // Score is sent as a 32-bit int, matching the "I" in the signature.
         parameters[1].i = score;
-        AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_sendIntScore, parameters);
+        AndroidJNI.CallVoidMethod(activityInstance, ptr_sendIntScore, parameters);
         AndroidJNI.DeleteLocalRef(parameters[0].l);
     }
 
@@ -212,7 +212,7 @@ public class CallJava
         // Progress goes in the float slot, matching the "F" in the signature; its range is
         // whatever the Java side accepts.
         parameters[1].f = per;
-        AndroidJNI.CallVoidMethod(UnityPlayerActivityClass, ptr_sendAchievement, parameters);
+        AndroidJNI.CallVoidMethod(activityInstance, ptr_sendAchievement, parameters);
         AndroidJNI.DeleteLocalRef(parameters[0].l);
     }
 
