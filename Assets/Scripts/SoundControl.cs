@@ -37,13 +37,13 @@ public class SoundControl : MonoBehaviour {
   /// Voice clips 20..41 are the 22 figure voices; ANNOUNCE_0 follows them at 42.
   /// </summary>
   public static int VOICE_HITO_0 = 20;
-  public static int ANNOUNCE_0 = 20 + 22;
+  public static int ANNOUNCE_0 = VOICE_HITO_0 + 22;
   /// <summary>
   /// The shot announcements come after the 22 station announcements 42..63, so they are 64..66.
   /// </summary>
-  public static int ANNOUNCE_SHOT_1 = 42 + 22;
-  public static int ANNOUNCE_SHOT_2 = 42 + 23;
-  public static int ANNOUNCE_SHOT_3 = 42 + 24;
+  public static int ANNOUNCE_SHOT_1 = ANNOUNCE_0 + 22;
+  public static int ANNOUNCE_SHOT_2 = ANNOUNCE_0 + 23;
+  public static int ANNOUNCE_SHOT_3 = ANNOUNCE_0 + 24;
 
   public static bool enabledSe     = true;
   public static bool enabledVoice  = true;

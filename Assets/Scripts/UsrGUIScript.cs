@@ -16,8 +16,8 @@ public class UsrGUIScript : GUIScript {
     cam.transform.rotation = new Quaternion();
 
     // スクリーン座標の左下、右上を指定して、その座標にあたるカメラから距離50の平面上のワールド座標を取得します
-    Vector3 p1 = cam.ScreenToWorldPoint( new Vector3(             0,               0, 50f) );
-    Vector3 p2 = cam.ScreenToWorldPoint( new Vector3(Screen.width, Screen.height, 50f) );
+    Vector3 p1 = cam.ScreenToWorldPoint( new Vector3(             0,               0, SCREEN_Z) );
+    Vector3 p2 = cam.ScreenToWorldPoint( new Vector3(Screen.width, Screen.height, SCREEN_Z) );
 
     // 座標を元に大きさ(幅、高さ)を算出して保持しておきます
     camFullFrame = new Rect( p1.x, p1.y, p2.x - p1.x, p2.y - p1.y );

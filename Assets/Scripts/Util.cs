@@ -47,7 +47,6 @@ public class Util : MonoBehaviour {
     // The rotation is rebuilt from Euler angles, so x, y and z may come back as different but
     // equal angles.
     target.transform.rotation = Quaternion.Euler(new Vector3(x, qa.eulerAngles.y, qa.eulerAngles.z));
-    qa.x = x;
   }
 
   /// <summary>
@@ -154,8 +153,7 @@ public class Util : MonoBehaviour {
     DateTime date = System.DateTime.Now;
     string tmpDateStr = date.ToString("yyyyMMdd", System.Globalization.DateTimeFormatInfo.InvariantInfo);
     // The yyyyMMdd string parses to an int such as 20240131, and later dates give larger numbers.
-    int returnDate = int.Parse(tmpDateStr);
-    return returnDate;
+    return int.Parse(tmpDateStr);
   }
 
   /**
